@@ -1,11 +1,16 @@
 using Unity.Entities;
 using Unity.Mathematics;
+using Unity.NetCode;
 using Unity.Transforms;
 using UnityEngine;
 using Unity.Burst;
 [BurstCompile]
+[WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation | WorldSystemFilterFlags.ClientSimulation)]
+[UpdateBefore(typeof(GhostSimulationSystemGroup))]
+[UpdateBefore(typeof(TransformSystemGroup))]
 public partial struct PlayerMovementSystem : ISystem
 {
+    [BurstCompile]
     public void OnCreate(ref SystemState state)
     {
         // Runs only while some entity has all three components.
@@ -13,8 +18,10 @@ public partial struct PlayerMovementSystem : ISystem
             .WithAll<PlayerData, PlayerInputData, LocalTransform>().Build());
     }
     
+    [BurstCompile]
     public void OnUpdate(ref SystemState state)
     {
+        // Frame time is copied in because jobs cannot read SystemAPI time.
         var job = new PlayerMovementJob
         {
             deltaTime = state.WorldUnmanaged.Time.DeltaTime
@@ -23,12 +30,17 @@ public partial struct PlayerMovementSystem : ISystem
     }
 }
 [BurstCompile]
+[WithAll(typeof(Simulate))]
 public partial struct PlayerMovementJob : IJobEntity
 {
     public float deltaTime;
     
     public void Execute(ref PlayerData player, in PlayerInputData input, ref LocalTransform transform)
     {
+        // Zero or negative time steps leave the position unchanged.
+        if (deltaTime <= 0)
+            return;
+
         float3 forward = math.forward(transform.Rotation);
         
         float3 movement = forward * player.speed * deltaTime; 
