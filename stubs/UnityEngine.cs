@@ -16,19 +16,12 @@ public record struct Vector3(float x, float y, float z);
 
 public record struct Color(float r, float g, float b, float a = 1);
 
-public class Texture2D
+public class Texture2D(int width, int height)
 {
-    readonly Color[] pixels;
+    readonly Color[] pixels = new Color[width * height];
 
-    public Texture2D(int width, int height)
-    {
-        this.width = width;
-        this.height = height;
-        pixels = new Color[width * height];
-    }
-
-    public int width { get; }
-    public int height { get; }
+    public int width { get; } = width;
+    public int height { get; } = height;
 
     public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
     public Color GetPixel(int x, int y) => pixels[y * width + x];
@@ -43,8 +36,7 @@ public static class Debug
 
 public static class Mathf
 {
-    // Gradient noise in 0..1: each whole-number corner has a unit gradient picked by a hash of its
-    // coordinates, and the corners' dot products are blended with a smooth fade.
+    // Gradient noise in 0..1: each whole-number corner has a unit gradient picked by a hash.
     public static float PerlinNoise(float x, float y)
     {
         int x0 = (int)MathF.Floor(x), y0 = (int)MathF.Floor(y);
@@ -52,7 +44,7 @@ public static class Mathf
         float u = Fade(dx), v = Fade(dy);
         float bottom = Lerp(Corner(x0, y0, dx, dy), Corner(x0 + 1, y0, dx - 1, dy), u);
         float top = Lerp(Corner(x0, y0 + 1, dx, dy - 1), Corner(x0 + 1, y0 + 1, dx - 1, dy - 1), u);
-        // Unit gradients keep the sum within plus or minus the square root of one half.
+        // Unit gradients keep the blend within plus or minus the root of one half.
         return Lerp(bottom, top, v) * MathF.Sqrt(0.5f) + 0.5f;
     }
 

@@ -77,29 +77,16 @@ public class SystemTests
     }
 
     [Fact]
-    public void MissileHitSendsThePlayerBackAndIsDestroyed()
-    {
-        World world = WorldWith<MissileCollisionSystem>();
-        Entity player = Spawn(world, new PlayerData(), new float3(10, 1, 10));
-        Entity missile = Spawn(world, new MissileData { colliderSize = 2 }, new float3(10.5f, 1.5f, 9.5f));
-
-        world.Update();
-
-        Assert.Equal(new float3(6, 1, 6), TransformOf(world, player).Position);
-        Assert.False(world.EntityManager.Exists(missile));
-    }
-
-    [Fact]
-    public void MissileOnTheBoxEdgeMissesAndOneMissileSendsBackOnePlayer()
+    public void MissileHitSendsOnePlayerBackAndIsDestroyedAndOneOnTheBoxEdgeMisses()
     {
         World world = WorldWith<MissileCollisionSystem>();
         Entity[] players = { Spawn(world, new PlayerData(), new float3(10, 1, 10)), Spawn(world, new PlayerData(), new float3(10, 1, 10)) };
-        Entity hit = Spawn(world, new MissileData { colliderSize = 2 }, new float3(10, 1, 10));
+        Entity hit = Spawn(world, new MissileData { colliderSize = 2 }, new float3(10.5f, 1.5f, 9.5f));
         Entity edge = Spawn(world, new MissileData { colliderSize = 2 }, new float3(11, 1, 10));
 
         world.Update();
 
-        Assert.Single(players, player => TransformOf(world, player).Position.x == 6);
+        Assert.Single(players, player => TransformOf(world, player).Position == new float3(6, 1, 6));
         Assert.False(world.EntityManager.Exists(hit));
         Assert.True(world.EntityManager.Exists(edge));
     }
