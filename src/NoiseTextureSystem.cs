@@ -11,7 +11,7 @@ public partial class NoiseTextureSystem : SystemBase
 {
     protected override void OnStartRunning()
     {
-        // Textures are attached after the loop, since no structural change may happen while it iterates.
+        // Textures are attached after the loop, since no structural change may happen within it.
         var textures = new List<(Entity, Texture2D)>();
         // Visits each NoiseParameters entity read-only, whenever the system starts running.
         foreach (var (np, entity) in SystemAPI.Query<RefRO<NoiseParameters>>().WithEntityAccess())
@@ -30,11 +30,9 @@ public partial class NoiseTextureSystem : SystemBase
     {
     }
 
-    // Octaves of Perlin noise, each at Lacunarity times the last one's frequency and Persistence times
-    // its amplitude, as a texture grey at each cell's height: black at 0, white at 1.
+    // Octaves of Perlin noise as a texture grey at each cell's height: black at 0, white at 1.
     static Texture2D MakeTexture(NoiseParameters np)
     {
-        // One Seed gives one set of octave offsets.
         var random = new System.Random(np.Seed);
         var offsets = new (float x, float y)[np.Octaves];
         float highestSum = 0, amplitude = 1;
@@ -59,7 +57,7 @@ public partial class NoiseTextureSystem : SystemBase
             }
         }
 
-        // Mode 0 spans this map's own heights; mode 1 the highest sum, so that maps with other Offsets line up.
+        // Mode 0 spans this map's heights; mode 1 the highest sum, so maps with other Offsets line up.
         float lowest = np.NormalizeMode == 0 ? heights.Min() : 0;
         float range = np.NormalizeMode == 0 ? heights.Max() - lowest : highestSum;
         var texture = new Texture2D(np.MapWidth, np.MapHeight);

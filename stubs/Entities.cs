@@ -1,5 +1,4 @@
-// Stand-in for Unity.Entities: a World that holds entities and their components and runs its
-// systems each frame. It plays the engine's part so that src runs; it is not the product.
+// Stand-in for Unity.Entities: a World that holds entities and components and runs its systems each frame.
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Unity.Collections;
@@ -19,10 +18,7 @@ public readonly record struct Entity(int Index)
     public static readonly Entity Null;
 }
 
-public struct TimeData
-{
-    public float DeltaTime;
-}
+public record struct TimeData(float DeltaTime);
 
 public class EntityManager
 {
@@ -38,27 +34,22 @@ public class EntityManager
 
     public void AddComponent<T>(Entity entity) => entities[entity].TryAdd(typeof(T), default(T));
     public void AddComponentData<T>(Entity entity, T value) => entities[entity][typeof(T)] = value;
-    public void SetComponentData<T>(Entity entity, T value) => entities[entity][typeof(T)] = value;
     public T GetComponentData<T>(Entity entity) => (T)entities[entity][typeof(T)];
     public bool HasComponent<T>(Entity entity) => entities[entity].ContainsKey(typeof(T));
     public bool Exists(Entity entity) => entities.ContainsKey(entity);
     public void DestroyEntity(Entity entity) => entities.Remove(entity);
     public void AddComponentObject(Entity entity, object value) => entities[entity][value.GetType()] = value;
     public T GetComponentObject<T>(Entity entity) => (T)entities[entity][typeof(T)];
-
-    internal object Box(Entity entity, Type type) => entities[entity][type];
 }
 
-public class World
+public class World(string name)
 {
-    // The world being updated; per thread, so that worlds on other threads do not meet.
+    // The world being updated, per thread.
     [ThreadStatic] internal static World current;
     readonly List<Action> updates = new();
     internal readonly Dictionary<GameObject, Entity> bakedEntities = new();
 
-    public World(string name) => Name = name;
-
-    public string Name { get; }
+    public string Name { get; } = name;
     public TimeData Time { get; set; }
     public EntityManager EntityManager { get; } = new EntityManager();
 
@@ -143,16 +134,12 @@ public class EntityQuery
         .Select(pair => pair.Key).ToList();
 }
 
-public class EntityQueryBuilder
+public class EntityQueryBuilder(Allocator allocator) : EntityQuery
 {
-    readonly EntityQuery query = new();
-
-    public EntityQueryBuilder(Allocator allocator) { }
-
-    public EntityQueryBuilder WithAll<T1>() => With(query.all, typeof(T1));
-    public EntityQueryBuilder WithAll<T1, T2, T3>() => With(query.all, typeof(T1), typeof(T2), typeof(T3));
-    public EntityQueryBuilder WithNone<T1>() => With(query.none, typeof(T1));
-    public EntityQuery Build() => query;
+    public EntityQueryBuilder WithAll<T1>() => With(all, typeof(T1));
+    public EntityQueryBuilder WithAll<T1, T2, T3>() => With(all, typeof(T1), typeof(T2), typeof(T3));
+    public EntityQueryBuilder WithNone<T1>() => With(none, typeof(T1));
+    public EntityQuery Build() => this;
 
     EntityQueryBuilder With(List<Type> types, params Type[] added)
     {
@@ -177,7 +164,6 @@ public readonly struct RefRW<T> where T : struct
     public ref T ValueRW => ref Unsafe.Unbox<T>(box);
 }
 
-// T1 and T2 are RefRO or RefRW of a component.
 public class QueryEnumerable<T1> : EntityQuery
 {
     public QueryEnumerable() => all.Add(typeof(T1).GetGenericArguments()[0]);
@@ -192,7 +178,7 @@ public class QueryEnumerable<T1> : EntityQuery
         Entities().Select(entity => (Ref<T1>(world, entity), entity));
 
     internal static T Ref<T>(World world, Entity entity) => (T)Activator.CreateInstance(typeof(T),
-        world.EntityManager.Box(entity, typeof(T).GetGenericArguments()[0]));
+        world.EntityManager.entities[entity][typeof(T).GetGenericArguments()[0]]);
 }
 
 public class QueryEnumerable<T1, T2> : QueryEnumerable<T1>
@@ -211,11 +197,9 @@ public static class SystemAPI
     public static QueryEnumerable<T1, T2> Query<T1, T2>() => new();
 }
 
-public class EntityCommandBuffer
+public class EntityCommandBuffer(Allocator allocator)
 {
     readonly List<Action<EntityManager>> commands = new();
-
-    public EntityCommandBuffer(Allocator allocator) { }
 
     public void AddComponent<T>(Entity entity) => commands.Add(manager => manager.AddComponent<T>(entity));
     public void AddComponent<T>(Entity entity, T value) => commands.Add(manager => manager.AddComponentData(entity, value));
@@ -226,7 +210,7 @@ public class EntityCommandBuffer
 
 public interface IJobEntity { }
 
-// Unity's code generator writes ScheduleParallel for each job; here it runs Execute on this thread.
+// Unity's code generator writes this for each job; here Execute runs on this thread.
 public static class JobEntityExtensions
 {
     public static JobHandle ScheduleParallel<T>(this T job, JobHandle dependency) where T : struct, IJobEntity
@@ -234,18 +218,16 @@ public static class JobEntityExtensions
         MethodInfo execute = typeof(T).GetMethod("Execute");
         ParameterInfo[] parameters = execute.GetParameters();
         EntityQuery query = new EntityQuery();
-        query.all.AddRange(parameters.Select(parameter => parameter.ParameterType.GetElementType()));
-        query.all.AddRange(typeof(T).GetCustomAttributes<WithAllAttribute>().SelectMany(attribute => attribute.Types));
+        query.all.AddRange(parameters.Select(parameter => parameter.ParameterType.GetElementType())
+            .Concat(typeof(T).GetCustomAttributes<WithAllAttribute>().SelectMany(attribute => attribute.Types)));
         EntityManager manager = query.world.EntityManager;
         foreach (Entity entity in query.Entities())
         {
-            object[] arguments = parameters.Select(parameter => manager.Box(entity, parameter.ParameterType.GetElementType())).ToArray();
+            object[] arguments = parameters.Select(parameter => manager.entities[entity][parameter.ParameterType.GetElementType()]).ToArray();
             execute.Invoke(job, arguments);
-            // ref parameters come back in the arguments; in ones come back unchanged.
+            // ref parameters come back in the arguments.
             foreach (object argument in arguments)
-            {
                 manager.AddComponentObject(entity, argument);
-            }
         }
         return dependency;
     }
@@ -274,16 +256,14 @@ public abstract class Baker<TAuthoring> : IBaker where TAuthoring : MonoBehaviou
 
     public Entity GetEntity(TransformUsageFlags flags) => GetEntity(gameObject, flags);
 
-    // Each GameObject gets one entity in a world, however often it is asked for.
+    // One entity a GameObject in each world.
     public Entity GetEntity(GameObject target, TransformUsageFlags flags)
     {
         if (!world.bakedEntities.TryGetValue(target, out Entity entity))
         {
             entity = world.bakedEntities[target] = world.EntityManager.CreateEntity();
-        }
-        if (flags == TransformUsageFlags.Dynamic && !world.EntityManager.HasComponent<LocalTransform>(entity))
-        {
-            world.EntityManager.AddComponentData(entity, LocalTransform.Identity);
+            if (flags == TransformUsageFlags.Dynamic)
+                world.EntityManager.AddComponentData(entity, LocalTransform.Identity);
         }
         return entity;
     }
@@ -292,7 +272,7 @@ public abstract class Baker<TAuthoring> : IBaker where TAuthoring : MonoBehaviou
     public void AddComponent<T>(Entity entity, T value) => world.EntityManager.AddComponentData(entity, value);
 }
 
-// The host's entry to baking: runs the authoring type's baker and gives the entity of its GameObject.
+// The host's entry to baking: runs the authoring type's baker and gives its GameObject's entity.
 public static class Baking
 {
     public static Entity Bake(World world, MonoBehaviour authoring)
@@ -307,19 +287,12 @@ public static class Baking
 [Flags]
 public enum WorldSystemFilterFlags { Default = 1, ServerSimulation = 2, ClientSimulation = 4, ThinClientSimulation = 8 }
 
-public class WorldSystemFilterAttribute : Attribute
-{
-    public WorldSystemFilterAttribute(params WorldSystemFilterFlags[] flags) { }
-}
+public class WorldSystemFilterAttribute(params WorldSystemFilterFlags[] flags) : Attribute;
 
 [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-public class UpdateBeforeAttribute : Attribute
-{
-    public UpdateBeforeAttribute(Type systemType) { }
-}
+public class UpdateBeforeAttribute(Type systemType) : Attribute;
 
-public class WithAllAttribute : Attribute
+public class WithAllAttribute(params Type[] types) : Attribute
 {
-    public WithAllAttribute(params Type[] types) => Types = types;
-    public Type[] Types { get; }
+    public Type[] Types { get; } = types;
 }

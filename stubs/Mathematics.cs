@@ -1,28 +1,11 @@
-// Stand-in for Unity.Mathematics: only the members that src calls, computed for real,
-// with the rotations handed on to System.
+// Stand-in for Unity.Mathematics: the members that src calls, with rotations handed on to System.Numerics.
 using System.Numerics;
 
 namespace Unity.Mathematics;
 
-public struct bool2
+public record struct float2(float x, float y)
 {
-    public bool x, y;
-}
-
-public struct float2
-{
-    public float x, y;
-
-    public float2(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
-
     public static float2 zero => default;
-
-    public static bool2 operator ==(float2 a, float2 b) => new bool2 { x = a.x == b.x, y = a.y == b.y };
-    public static bool2 operator !=(float2 a, float2 b) => new bool2 { x = a.x != b.x, y = a.y != b.y };
 }
 
 public record struct float3(float x, float y, float z)
@@ -41,7 +24,7 @@ public struct quaternion
 
     public static readonly quaternion identity = new quaternion { value = Quaternion.Identity };
 
-    // The rotation that turns +z to forward with up kept above; identity where the two are parallel or zero.
+    // Turns +z to forward with up above; identity where they are parallel or zero.
     public static quaternion LookRotationSafe(float3 forward, float3 up)
     {
         Vector3 f = Vector3.Normalize(forward.ToNumerics());
@@ -58,7 +41,8 @@ public struct quaternion
 public static class math
 {
     public static float abs(float x) => MathF.Abs(x);
-    public static bool any(bool2 b) => b.x || b.y;
+    // float2's != already tells whether any component differs.
+    public static bool any(bool differs) => differs;
     public static float3 up() => new float3(0, 1, 0);
     public static float3 normalize(float3 v) => float3.From(Vector3.Normalize(v.ToNumerics()));
     public static float3 forward(quaternion q) => float3.From(Vector3.Transform(Vector3.UnitZ, q.value));

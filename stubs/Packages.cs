@@ -1,4 +1,4 @@
-// Stand-in for the Unity packages whose types src only declares or marks with: plain declarations.
+// Stand-in for the other Unity packages: plain declarations.
 using Unity.Entities;
 using Unity.Mathematics;
 

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine: game objects, logging, colour, textures and Perlin noise,
-// only the members that src calls.
+// Stand-in for UnityEngine: only the members that src calls.
 namespace UnityEngine;
 
 public class GameObject
@@ -25,7 +24,7 @@ public class Texture2D(int width, int height)
 
     public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
     public Color GetPixel(int x, int y) => pixels[y * width + x];
-    // Nothing to upload to a graphics card here.
+    // No graphics card to upload to here.
     public void Apply() { }
 }
 
@@ -36,7 +35,7 @@ public static class Debug
 
 public static class Mathf
 {
-    // Gradient noise in 0..1: each whole-number corner has a unit gradient picked by a hash.
+    // Gradient noise in 0..1, with a unit gradient at each corner picked by a hash.
     public static float PerlinNoise(float x, float y)
     {
         int x0 = (int)MathF.Floor(x), y0 = (int)MathF.Floor(y);
@@ -44,7 +43,7 @@ public static class Mathf
         float u = Fade(dx), v = Fade(dy);
         float bottom = Lerp(Corner(x0, y0, dx, dy), Corner(x0 + 1, y0, dx - 1, dy), u);
         float top = Lerp(Corner(x0, y0 + 1, dx, dy - 1), Corner(x0 + 1, y0 + 1, dx - 1, dy - 1), u);
-        // Unit gradients keep the blend within plus or minus the root of one half.
+        // Unit gradients keep the blend within the root of one half of 0.
         return Lerp(bottom, top, v) * MathF.Sqrt(0.5f) + 0.5f;
     }
 

@@ -6,13 +6,8 @@ public class BakingTests
     {
         World world = new World("Test");
         Player player = new GameObject().AddComponent<Player>();
-        player.activeWing = true;
-        player.speed = 1;
-        player.boostSpeed = 2;
-        player.rotationSpeed = 3;
-        player.cameraOffset = new Vector3(4, 5, 6);
-        player.cameraLagSpeed = 7;
-        player.flightHeight = 8;
+        (player.activeWing, player.speed, player.boostSpeed, player.rotationSpeed) = (true, 1, 2, 3);
+        (player.cameraOffset, player.cameraLagSpeed, player.flightHeight) = (new Vector3(4, 5, 6), 7, 8);
 
         Entity entity = Baking.Bake(world, player);
 
@@ -29,16 +24,14 @@ public class BakingTests
         Player player = new GameObject().AddComponent<Player>();
         Entity playerEntity = Baking.Bake(world, player);
         Prefabs prefabs = new GameObject().AddComponent<Prefabs>();
-        prefabs.player = player.gameObject;
-        prefabs.missile = new GameObject();
+        (prefabs.player, prefabs.missile) = (player.gameObject, new GameObject());
         Prefabs empty = new GameObject().AddComponent<Prefabs>();
 
         PrefabsData data = world.EntityManager.GetComponentData<PrefabsData>(Baking.Bake(world, prefabs));
         PrefabsData emptyData = world.EntityManager.GetComponentData<PrefabsData>(Baking.Bake(world, empty));
 
         Assert.Equal(playerEntity, data.player);
-        Assert.NotEqual(Entity.Null, data.missile);
-        Assert.NotEqual(data.player, data.missile);
+        Assert.DoesNotContain(data.missile, new[] { Entity.Null, playerEntity });
         Assert.Equal((Entity.Null, Entity.Null), (emptyData.missile, emptyData.player));
     }
 }

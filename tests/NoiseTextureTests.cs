@@ -3,16 +3,15 @@ public class NoiseTextureTests
     static Texture2D[] Textures(params NoiseParameters[] parameters)
     {
         World world = new World("Test");
-        Entity[] entities = parameters.Select(np =>
+        EntityManager manager = world.EntityManager;
+        Entity[] entities = parameters.Select(np => manager.CreateEntity()).ToArray();
+        for (int i = 0; i < entities.Length; i++)
         {
-            Entity entity = world.EntityManager.CreateEntity();
-            world.EntityManager.AddComponentData(entity, np);
-            return entity;
-        }).ToArray();
+            manager.AddComponentData(entities[i], parameters[i]);
+        }
         world.CreateSystem<NoiseTextureSystem>();
         world.Update();
-        return entities.Select(entity => world.EntityManager.GetComponentObject<Texture2D>(
-            world.EntityManager.GetComponentData<NoiseTexture>(entity).TextureEntity)).ToArray();
+        return entities.Select(entity => manager.GetComponentObject<Texture2D>(manager.GetComponentData<NoiseTexture>(entity).TextureEntity)).ToArray();
     }
 
     static NoiseParameters Settings(int width, int height, int seed) => new NoiseParameters

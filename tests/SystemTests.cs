@@ -4,12 +4,12 @@ public class SystemTests
 {
     static World WorldWith<TSystem>(float deltaTime = 0.1f) where TSystem : new()
     {
-        World world = new World("Test") { Time = new TimeData { DeltaTime = deltaTime } };
+        World world = new World("Test") { Time = new TimeData(deltaTime) };
         world.CreateSystem<TSystem>();
         return world;
     }
 
-    static Entity Spawn<T>(World world, T component, float3 position) where T : struct
+    static Entity Spawn<T>(World world, T component, float3 position = default)
     {
         Entity entity = world.EntityManager.CreateEntity();
         world.EntityManager.AddComponentData(entity, component);
@@ -24,11 +24,7 @@ public class SystemTests
     {
         World world = WorldWith<GoInGameServerSystem>();
         EntityManager manager = world.EntityManager;
-        Entity[] connections = { manager.CreateEntity(), manager.CreateEntity(), manager.CreateEntity() };
-        for (int i = 0; i < 3; i++)
-        {
-            manager.AddComponentData(connections[i], new NetworkId { Value = i + 1 });
-        }
+        Entity[] connections = { Spawn(world, new NetworkId { Value = 1 }), Spawn(world, new NetworkId { Value = 2 }), Spawn(world, new NetworkId()) };
         manager.AddComponent<NetworkStreamInGame>(connections[2]);
 
         world.Update();
@@ -39,19 +35,19 @@ public class SystemTests
         Assert.False(manager.HasComponent<ServerMessageRpcCommand>(connections[2]));
     }
 
-    static LocalTransform Fly(PlayerInputData input, float deltaTime)
+    static Entity Flyer(World world, PlayerInputData input)
     {
-        World world = WorldWith<PlayerMovementSystem>(deltaTime);
         Entity player = Spawn(world, new PlayerData { speed = 2, boostSpeed = 10, rotationSpeed = 5, flightHeight = 7 }, new float3(1, 0, 1));
         world.EntityManager.AddComponentData(player, input);
         world.Update();
-        return TransformOf(world, player);
+        return player;
     }
 
     [Fact]
     public void PlayerFliesForwardAtItsHeightAndTurnsTowardItsInput()
     {
-        LocalTransform transform = Fly(new PlayerInputData { move = new float2(1, 0) }, 0.1f);
+        World world = WorldWith<PlayerMovementSystem>();
+        LocalTransform transform = TransformOf(world, Flyer(world, new PlayerInputData { move = new float2(1, 0) }));
 
         Assert.Equal((1f, 7f, 1.2f), (transform.Position.x, transform.Position.y, MathF.Round(transform.Position.z, 5)));
         // Half of the way from +z toward +x.
@@ -60,20 +56,16 @@ public class SystemTests
     }
 
     [Fact]
-    public void BoostFliesAtBoostSpeedAndNoInputKeepsTheHeading()
+    public void ZeroTimeStepChangesNothingAndBoostWithoutInputFliesStraightAtBoostSpeed()
     {
-        LocalTransform transform = Fly(new PlayerInputData { boost = true }, 0.1f);
+        World world = WorldWith<PlayerMovementSystem>(0);
+        Entity player = Flyer(world, new PlayerInputData { boost = true });
+        Assert.Equal(new float3(1, 0, 1), TransformOf(world, player).Position);
 
-        Assert.Equal(2f, transform.Position.z, 5);
-        Assert.Equal(quaternion.identity, transform.Rotation);
-    }
+        world.Time = new TimeData(0.1f);
+        world.Update();
 
-    [Fact]
-    public void ZeroTimeStepChangesNothing()
-    {
-        LocalTransform transform = Fly(new PlayerInputData { move = new float2(1, 0) }, 0);
-
-        Assert.Equal((new float3(1, 0, 1), quaternion.identity), (transform.Position, transform.Rotation));
+        Assert.Equal((new float3(1, 7, 2), quaternion.identity), (TransformOf(world, player).Position, TransformOf(world, player).Rotation));
     }
 
     [Fact]
