@@ -43,7 +43,7 @@ public static class Mathf
         float u = Fade(dx), v = Fade(dy);
         float bottom = Lerp(Corner(x0, y0, dx, dy), Corner(x0 + 1, y0, dx - 1, dy), u);
         float top = Lerp(Corner(x0, y0 + 1, dx, dy - 1), Corner(x0 + 1, y0 + 1, dx - 1, dy - 1), u);
-        // Unit gradients keep the blend within the root of one half of 0.
+        // Unit gradients keep the blend within ±√½; this maps it onto 0..1.
         return Lerp(bottom, top, v) * MathF.Sqrt(0.5f) + 0.5f;
     }
 
