@@ -216,14 +216,13 @@ public static class JobEntityExtensions
     public static JobHandle ScheduleParallel<T>(this T job, JobHandle dependency) where T : struct, IJobEntity
     {
         MethodInfo execute = typeof(T).GetMethod("Execute");
-        ParameterInfo[] parameters = execute.GetParameters();
+        Type[] components = execute.GetParameters().Select(parameter => parameter.ParameterType.GetElementType()).ToArray();
         EntityQuery query = new EntityQuery();
-        query.all.AddRange(parameters.Select(parameter => parameter.ParameterType.GetElementType())
-            .Concat(typeof(T).GetCustomAttributes<WithAllAttribute>().SelectMany(attribute => attribute.Types)));
+        query.all.AddRange(components.Concat(typeof(T).GetCustomAttributes<WithAllAttribute>().SelectMany(attribute => attribute.Types)));
         EntityManager manager = query.world.EntityManager;
         foreach (Entity entity in query.Entities())
         {
-            object[] arguments = parameters.Select(parameter => manager.entities[entity][parameter.ParameterType.GetElementType()]).ToArray();
+            object[] arguments = components.Select(component => manager.entities[entity][component]).ToArray();
             execute.Invoke(job, arguments);
             // ref parameters come back in the arguments.
             foreach (object argument in arguments)
