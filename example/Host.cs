@@ -19,9 +19,10 @@ Prefabs prefabs = new GameObject().AddComponent<Prefabs>();
 Baking.Bake(server, prefabs);
 manager.AddComponentData(playerEntity, new PlayerInputData { move = new float2(1, 0) });
 
-Entity[] connections = { manager.CreateEntity(), manager.CreateEntity() };
-manager.AddComponentData(connections[0], new NetworkId { Value = 1 });
-manager.AddComponentData(connections[1], new NetworkId { Value = 2 });
+for (int id = 1; id <= 2; id++)
+{
+    manager.AddComponentData(manager.CreateEntity(), new NetworkId { Value = id });
+}
 // One missile in the player's path, one far away.
 foreach (float3 position in new[] { new float3(2, 1, 1), new float3(50, 1, 50) })
 {
@@ -36,9 +37,9 @@ for (int frame = 1; frame <= 4; frame++)
     LocalTransform transform = manager.GetComponentData<LocalTransform>(playerEntity);
     Debug.Log($"frame {frame}: player at {transform.Position}, heading {math.forward(transform.Rotation)}");
 }
-foreach (Entity connection in connections)
+foreach (var (request, rpc, _) in SystemAPI.Query<RefRO<SendRpcCommandRequest>, RefRO<ServerMessageRpcCommand>>().WithEntityAccess())
 {
-    Debug.Log($"queued for {connection}: {manager.GetComponentData<ServerMessageRpcCommand>(connection).message}");
+    Debug.Log($"queued for {request.ValueRO.TargetConnection}: {rpc.ValueRO.message}");
 }
 
 World thinClient = new World("ThinClientWorld");

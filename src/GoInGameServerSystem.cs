@@ -32,8 +32,10 @@ public partial struct GoInGameServerSystem : ISystem
         {
             // Marking the connection in game starts ghost snapshot and command flow for it.
             commandBuffer.AddComponent<NetworkStreamInGame>(entity);
-            // Adding an RPC command component queues the greeting for sending to this connection.
-            commandBuffer.AddComponent(entity, new ServerMessageRpcCommand { message = $"Other player connected! {networkId.ValueRO.Value}" });
+            // An RPC goes out from its own entity, with a send request that names the connection.
+            Entity request = commandBuffer.CreateEntity();
+            commandBuffer.AddComponent(request, new ServerMessageRpcCommand { message = $"Other player connected! {networkId.ValueRO.Value}" });
+            commandBuffer.AddComponent(request, new SendRpcCommandRequest { TargetConnection = entity });
 
             Debug.Log($"'{state.WorldUnmanaged.Name}' setting connection '{networkId.ValueRO.Value}' to in game");
         }

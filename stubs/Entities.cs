@@ -201,6 +201,7 @@ public class EntityCommandBuffer(Allocator allocator)
 {
     readonly List<Action<EntityManager>> commands = new();
 
+    public Entity CreateEntity() => World.current.EntityManager.CreateEntity();
     public void AddComponent<T>(Entity entity) => commands.Add(manager => manager.AddComponent<T>(entity));
     public void AddComponent<T>(Entity entity, T value) => commands.Add(manager => manager.AddComponentData(entity, value));
     public void DestroyEntity(Entity entity) => commands.Add(manager => manager.DestroyEntity(entity));
@@ -210,7 +211,7 @@ public class EntityCommandBuffer(Allocator allocator)
 
 public interface IJobEntity { }
 
-// Unity's code generator writes this for each job; here Execute runs on this thread.
+// Unity generates this for each job; here Execute runs on this thread.
 public static class JobEntityExtensions
 {
     public static JobHandle ScheduleParallel<T>(this T job, JobHandle dependency) where T : struct, IJobEntity
@@ -271,7 +272,7 @@ public abstract class Baker<TAuthoring> : IBaker where TAuthoring : MonoBehaviou
     public void AddComponent<T>(Entity entity, T value) => world.EntityManager.AddComponentData(entity, value);
 }
 
-// The host's entry to baking: runs the authoring type's baker and gives its GameObject's entity.
+// The host's entry to baking: runs the authoring's baker and gives its entity.
 public static class Baking
 {
     public static Entity Bake(World world, MonoBehaviour authoring)

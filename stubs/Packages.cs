@@ -49,6 +49,12 @@ namespace Unity.NetCode
     }
 
     public struct NetworkStreamInGame : IComponentData { }
+
+    public struct SendRpcCommandRequest : IComponentData
+    {
+        public Entity TargetConnection;
+    }
+
     public class GhostSimulationSystemGroup { }
     public enum GhostPrefabType { AllPredicted }
 

@@ -30,9 +30,9 @@ public class SystemTests
         world.Update();
 
         Assert.True(manager.HasComponent<NetworkStreamInGame>(connections[0]));
-        Assert.Equal("Other player connected! 1", manager.GetComponentData<ServerMessageRpcCommand>(connections[0]).message.ToString());
-        Assert.Equal("Other player connected! 2", manager.GetComponentData<ServerMessageRpcCommand>(connections[1]).message.ToString());
-        Assert.False(manager.HasComponent<ServerMessageRpcCommand>(connections[2]));
+        var sent = SystemAPI.Query<RefRO<SendRpcCommandRequest>, RefRO<ServerMessageRpcCommand>>().WithEntityAccess()
+            .Select(request => (request.Item1.ValueRO.TargetConnection, request.Item2.ValueRO.message.ToString()));
+        Assert.Equal(new[] { (connections[0], "Other player connected! 1"), (connections[1], "Other player connected! 2") }, sent);
     }
 
     static Entity Flyer(World world, PlayerInputData input)
