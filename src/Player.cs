@@ -2,9 +2,7 @@ using UnityEngine;
 using Unity.Entities;
 using UnityEngine.Rendering;
 #if UNITY_EDITOR
-using Unity.Entities;
 using Unity.Entities.Conversion;
-using UnityEngine.Rendering;
 #endif
 
 #if UNITY_EDITOR
