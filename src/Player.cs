@@ -23,9 +23,7 @@ public class PlayerBaker : Baker<Player>
     {
         Entity entity = GetEntity(TransformUsageFlags.Dynamic);
 
-        Entity e = entity;
-        
-        AddComponent(e, new PlayerData
+        AddComponent(entity, new PlayerData
         {
             speed = authoring.speed,
             boostSpeed = authoring.boostSpeed,

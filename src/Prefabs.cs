@@ -25,8 +25,7 @@ public class PrefabBacker : Baker<Prefabs>
             playerEntity = GetEntity(authoring.player, TransformUsageFlags.Dynamic); // 플레이어 프리팹을 Entity로 변환
         }
         Entity entity = GetEntity(TransformUsageFlags.Dynamic);
-        Entity e = entity;
-        AddComponent(e, new PrefabsData
+        AddComponent(entity, new PrefabsData
         {
             missile = missileEntity,
             player = playerEntity
