@@ -8,7 +8,7 @@ public class Prefabs : MonoBehaviour
     public GameObject player; // 플레이어 프리팹을 저장하는 변수
 }
 
-public class PrefabBacker : Baker<Prefabs>
+public class PrefabsBaker : Baker<Prefabs>
 {
     public override void Bake(Prefabs authoring)
     {
