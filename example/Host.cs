@@ -28,7 +28,7 @@ foreach (float3 position in new[] { new float3(2, 1, 1), new float3(50, 1, 50) }
 {
     Entity missile = manager.CreateEntity();
     manager.AddComponentData(missile, new MissileData { colliderSize = 2 });
-    manager.AddComponentData(missile, new LocalTransform { Position = position, Rotation = quaternion.identity, Scale = 1 });
+    manager.AddComponentData(missile, new LocalTransform { Position = position, Rotation = quaternion.identity });
 }
 
 for (int frame = 1; frame <= 4; frame++)

@@ -21,7 +21,6 @@ public partial struct MissileCollisionSystem : ISystem
         {
             // Half-extent of a cube box; colliderSize 2 hits within 1 unit per axis.
             float halfSize = missileData.ValueRO.colliderSize / 2;
-            float missileScale = missileLocalTransform.ValueRO.Scale;
             // Every missile is tested against every player, so cost grows as missiles times
             // players.
             foreach (var (playerData, playerLocalTransform, playerEntity) in

@@ -28,10 +28,9 @@ namespace Unity.Transforms
     public struct LocalTransform : IComponentData
     {
         public float3 Position;
-        public float Scale;
         public quaternion Rotation;
 
-        public static LocalTransform Identity => new LocalTransform { Rotation = quaternion.identity, Scale = 1 };
+        public static LocalTransform Identity => new LocalTransform { Rotation = quaternion.identity };
     }
 
     public class TransformSystemGroup { }

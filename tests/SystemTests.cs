@@ -13,7 +13,7 @@ public class SystemTests
     {
         Entity entity = world.EntityManager.CreateEntity();
         world.EntityManager.AddComponentData(entity, component);
-        world.EntityManager.AddComponentData(entity, new LocalTransform { Position = position, Rotation = quaternion.identity, Scale = 1 });
+        world.EntityManager.AddComponentData(entity, new LocalTransform { Position = position, Rotation = quaternion.identity });
         return entity;
     }
 
