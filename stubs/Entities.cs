@@ -191,7 +191,6 @@ public class QueryEnumerable<T1, T2> : QueryEnumerable<T1>
 
 public static class SystemAPI
 {
-    public static TimeData Time => World.current.Time;
     public static EntityQueryBuilder QueryBuilder() => new EntityQueryBuilder(Allocator.Temp);
     public static QueryEnumerable<T1> Query<T1>() => new();
     public static QueryEnumerable<T1, T2> Query<T1, T2>() => new();
